@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BuyFighterPackDialog : BaseDialog
+{
+    public int PackIndex;
+
+    public override void Setup(DialogParams dialogParams)
+    {
+    }
+
+    public override void WalkIn()
+    {
+        base.WalkIn();
+    }
+
+    public void OnOK()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+    }
+
+    public void OnBuyIAPPack()
+    {
+        SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
+        DialogManager.Hide();
+
+        SingletonMono<ShopManager>.I.BuyAGamePack(PackIndex);
+    }
+}

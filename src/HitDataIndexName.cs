@@ -1,0 +1,20 @@
+/// <summary>
+/// Names the hit data of each attack, numbered from NONE at 0 in declared order.
+/// </summary>
+public enum HitDataIndexName {
+	NONE,
+	ATK_COMBO_1,
+	ATK_COMBO_2,
+	ATK_COMBO_3,
+	ATK_COMBO_4,
+	NORMAL_MOVE,
+	ULTIMATE_MOVE_0,
+	SUPER_ATK_1,
+	SUPER_ATK_2,
+	SUPER_ATK_PUSH,
+	DASH_ATK,
+	COUNTER,
+	COUNTER_ATK,
+	ULTIMATE_MOVE_1,
+	ULTIMATE_MOVE_LOSE
+}

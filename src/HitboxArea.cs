@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HitboxArea : MonoBehaviour
+{
+	[HideInInspector]
+	public BaseCharacter parent;
+
+	void Awake()
+	{
+		parent = GetComponentInParent<BaseCharacter>();
+	}
+}

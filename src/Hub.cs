@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Hub : MonoBehaviour
+{
+    public Image IMG_AVATAR;
+    public Image IMG_HP;
+    public Image IMG_DELAYHP;
+    public Text TXT_KI;
+
+    const float DelayTime = 0.8f;
+    float mLastTime;
+
+    public void SetAvatar(string image)
+    {
+        IMG_AVATAR.sprite = Resources.Load<Sprite>($"UI/MenuAvatar/{image}");
+    }
+
+    public void SetMaxHp(float maxHp)
+    {
+    }
+
+    public void SetHp(float hp_)
+    {
+        if (IMG_HP.fillAmount > IMG_DELAYHP.fillAmount || mLastTime < 0f)
+            IMG_DELAYHP.fillAmount = IMG_HP.fillAmount;
+
+        mLastTime = DelayTime;
+        IMG_HP.fillAmount = hp_;
+    }
+
+    public void SetKi(float ki_)
+    {
+        TXT_KI.text = $"{(int)ki_}%";
+    }
+
+    public void SetAvatar(Sprite spr)
+    {
+        IMG_AVATAR.sprite = spr;
+    }
+
+    private void Update()
+    {
+        mLastTime -= Time.deltaTime;
+        if (mLastTime < 0f)
+            IMG_DELAYHP.fillAmount = Mathf.Max(IMG_HP.fillAmount, IMG_DELAYHP.fillAmount - .001f);
+    }
+}

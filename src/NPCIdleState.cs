@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class NPCIdleState : BasicState
+{
+    private NpcControl _parent;
+
+    public NPCIdleState(NpcControl fighter)
+    {
+        _stateID = StateID.IdleStateID;
+        _parent = fighter;
+    }
+    
+    public override void EnterState()
+    {
+        _parent.animator.Play("idle_3_1");
+    }
+    
+    public override void ExcuseState()
+    {
+        _parent.UpdateFacingEnemy();
+    }
+
+    public override void CheckNextState()
+    {
+        _parent.aiControl.IdleStateThinking();
+    }
+    
+    public override void ExitState()
+    {
+    }
+}

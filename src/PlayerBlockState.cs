@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class PlayerBlockState : BasicState
+{
+    private PlayerControl _parent;
+    public PlayerBlockState(PlayerControl fighter)
+    {
+        _stateID = StateID.BlockStateID;
+        _parent = fighter;
+    }
+    public override void ReloadState(ReloadStateParam reloadData = null)
+    {
+        _parent.ForceFacingEnemy();
+    }
+    public override void EnterState()
+    {
+        _parent.audioHandle.PlaySound(SoundIndex.JUMP);
+        _parent.animator.Play("Block");
+    }
+    public override void CheckNextState()
+    {
+        if (!_parent.inputCtr.blockHold)
+        {
+            _parent.ChangeState(_parent.idleState);
+        }
+    }
+    public override void ExitState(){}
+}

@@ -1,0 +1,8 @@
+/*
+ * Implemented by objects that refer to a skeleton renderer.
+ */
+namespace Spine.Unity {
+	public interface IHasSkeletonRenderer {
+		SkeletonRenderer SkeletonRenderer { get; }
+	}
+}

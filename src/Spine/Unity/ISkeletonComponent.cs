@@ -1,0 +1,9 @@
+/*
+ * Exposes a component's skeleton data asset and its skeleton.
+ */
+namespace Spine.Unity {	
+	public interface ISkeletonComponent {
+		SkeletonDataAsset SkeletonDataAsset { get; }
+		Skeleton Skeleton { get; }
+	}
+}
