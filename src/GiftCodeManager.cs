@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 
 public class GiftCodeManager : SingletonMono<GiftCodeManager>, ISaveData
 {
-    static string sUrl = "https://pastebin.com/raw/";
+    static string sUrl = System.Environment.GetEnvironmentVariable("GIFTCODE_URL") ?? "https://pastebin.com/raw/";
 
     public enum eReturnCode
     {

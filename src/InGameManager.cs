@@ -75,7 +75,7 @@ public class InGameManager : SingletonMono<InGameManager>
         for (int i = 0; i < level; i++)
         {
             string charPath = string.Format("CharacterInfo/{0}", CHARACTER_NAMES[i]);
-            characterInfo[i] = (CharacterInfo)(Resources.Load(charPath));
+            characterInfo[i] = Instantiate((CharacterInfo)(Resources.Load(charPath)));
 
             if ((int)DataManager.I.saveData.gameDifficult == (int)GameDifficult.EASY)
             {
@@ -102,7 +102,7 @@ public class InGameManager : SingletonMono<InGameManager>
         for (int i = 0; i < level; i++)
         {
             string charPath = string.Format("CharacterInfo/{0}", CHARACTER_NAMES[i]);
-            characterInfo[i] = (CharacterInfo)(Resources.Load(charPath));
+            characterInfo[i] = Instantiate((CharacterInfo)(Resources.Load(charPath)));
 
             if (DataManager.I.saveData.gameDifficult == GameDifficult.HELL)
             {

@@ -195,7 +195,7 @@ public class MenuView : View {
         if (index == 6)
             DialogManager.Show(DialogIndex.NoelPackDialog);
         else {
-            DialogManager.Show(DialogIndex.FIGHTER_PACK_1 + index);
+            DialogManager.Show(DialogIndex.BuyFighterPack1Dialog + index);
         }
     }
 

@@ -32,7 +32,7 @@ public class PlayerHitNormalState : BasicState
 
         if (hitData.hitDirection == HitDirection.Vertical)
             _parent.animator.Play("Hit_Normal_0");
-        else if (hitData.hitDirection == HitDirection.Diagonal)
+        else if (hitData.hitDirection == HitDirection.Horizontal)
             _parent.animator.Play("Hit_Normal_1");
 
         hitDirection = -(Vector2)_parent.GetOpDirection();
@@ -46,7 +46,7 @@ public class PlayerHitNormalState : BasicState
 
         if (hitData.hitDirection == HitDirection.Vertical)
             _parent.animator.Play("Hit_Normal_0");
-        else if (hitData.hitDirection == HitDirection.Diagonal)
+        else if (hitData.hitDirection == HitDirection.Horizontal)
             _parent.animator.Play("Hit_Normal_1");
 
         hitDirection = -(Vector2)_parent.GetOpDirection();

@@ -2,7 +2,6 @@ using UnityEngine;
 using OnePF;
 
 using RalraLia;
-using RalraLia.UI;
 
 public class ShopManager : SingletonMono<ShopManager> {
     private const string publicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";

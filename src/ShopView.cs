@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using System;
-using Utilities.DesignPattern;
 using DG.Tweening;
 
 public class ShopView : View

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
-using Utilities.DesignPattern;
 using DG.Tweening;
 
 public class TutorialView : View

@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.SceneManagement (SceneManager, Scene) and AsyncOperation (the engine is not available here).
+using System;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal float m_progress;
+        internal bool m_done;
+        internal int m_scene;
+
+        public virtual bool isDone => m_done;
+        public virtual float progress => m_progress;
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal int m_index;
+
+        public int buildIndex => m_index;
+        public string name => "Scene" + m_index;
+        public bool isLoaded => true;
+        public bool IsValid() => true;
+        public GameObject[] GetRootGameObjects() => new System.Collections.Generic.List<GameObject>(Engine.Roots).ToArray();
+    }
+
+    public static class SceneManager
+    {
+        internal static int s_active;
+
+        public static int sceneCount => 1;
+        public static int sceneCountInBuildSettings => 4;
+        public static Scene GetActiveScene() => new Scene { m_index = s_active };
+
+        // Host hook: a LoadSceneAsync is not done yet.
+        public static bool IsLoading => Engine.s_loads.Count > 0;
+
+        // Destroys the objects not kept with DontDestroyOnLoad and has the host build the scene (at the end of the frame when called inside one).
+        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Engine.LoadScene(sceneBuildIndex); }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        {
+            var op = new AsyncOperation { m_scene = sceneBuildIndex };
+            Engine.s_loads.Add(op);
+            return op;
+        }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
+    }
+}
