@@ -107,7 +107,8 @@ public class Host
     public string Screen()
     {
         StringBuilder sb = new StringBuilder();
-        string view = SingletonMono<ViewManager>.IsInstanceValid() ? ViewManager.I.currentViewIndex.ToString() : "-";
+        string view = SingletonMono<ViewManager>.IsInstanceValid()
+            ? string.Join(", ", ViewManager.I.GetComponentsInChildren<View>().Select(v => v.viewID)) : "-";
         List<BaseDialog> dialogs = SingletonMono<DialogManager>.IsInstanceValid()
             ? DialogManager.I.openDialogs.Where(d => d != null).ToList() : new List<BaseDialog>();
         sb.AppendLine(string.Format("== {0} | dialogs: {1} | zeni {2} | diamonds {3}", view,

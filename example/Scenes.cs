@@ -20,7 +20,7 @@ public static class Scenes
         if (index == 0)
             BuildBoot();
         else if (index == 3)
-            BuildBattle();
+            BattleScene.Build();
     }
 
     // A scene object with its component wired and kept across loads, as the Boot scene's objects are.
@@ -86,9 +86,6 @@ public static class Scenes
     // The prefabs and assets that Resources.Load hands out.
     public static void RegisterPrefabs()
     {
-    }
-
-    static void BuildBattle()
-    {
+        BattleScene.RegisterPrefabs();
     }
 }

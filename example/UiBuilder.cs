@@ -97,6 +97,11 @@ public static class UiBuilder
             {
                 f.SetValue(comp, Part(go, f.Name, ft, depth));
             }
+            else if (f.GetValue(comp) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                // The editor saves empty lists, never null ones.
+                f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+            }
         }
         foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance))
         {
