@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using ControlFreak2;
 using DG.Tweening;
@@ -20,6 +21,14 @@ public class Host
     {
         Engine.Reset();
         GlobalData.cache.Clear();
+        // The game's plain singletons (Singleton<T>) get fresh state, as in a new process.
+        foreach (Type type in typeof(View).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType
+            && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>)))
+        {
+            object live = type.BaseType.GetProperty("I").GetValue(null), fresh = Activator.CreateInstance(type);
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                f.SetValue(live, f.GetValue(fresh));
+        }
         Engine.SceneBuilder = Scenes.Build;
         Scenes.RegisterPrefabs();
         SceneManager.LoadScene(SceneIndex.BootScene);
@@ -42,10 +51,19 @@ public class Host
                 int n = int.Parse(arg);
                 if (n < 1 || n > Buttons.Count)
                     return "no button " + arg + "\n" + Screen();
-                Buttons[n - 1].onClick.Invoke();
+                try
+                {
+                    Buttons[n - 1].onClick.Invoke();
+                }
+                catch (Exception e)
+                {
+                    // The engine's event system logs an exception thrown by a click handler.
+                    Engine.Print("Exception: " + (e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
+                }
                 break;
             case "gui":
-                GUI.Press(arg);
+                // The screen prints a label's line breaks as spaces; press the drawn label that reads so.
+                GUI.Press(GUI.Labels.FirstOrDefault(l => l.Replace("\n", " ") == arg) ?? arg);
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -57,6 +75,11 @@ public class Host
                 string[] hold = arg.Split(' ');
                 CF2Input.SetButton(hold[0].ToUpperInvariant(), true);
                 Steps(float.Parse(hold[1], CultureInfo.InvariantCulture));
+                if (hold.Length > 2) // a second button tapped at the end of the hold: "hold CHARGE 1 KI"
+                {
+                    CF2Input.PressButton(hold[2].ToUpperInvariant());
+                    Engine.Step(Engine.FrameTime);
+                }
                 CF2Input.SetButton(hold[0].ToUpperInvariant(), false);
                 break;
             case "axis":
@@ -113,7 +136,8 @@ public class Host
             ? DialogManager.I.openDialogs.Where(d => d != null).ToList() : new List<BaseDialog>();
         sb.AppendLine(string.Format("== {0} | dialogs: {1} | zeni {2} | diamonds {3}", view,
             dialogs.Count == 0 ? "-" : string.Join(", ", dialogs.Select(d => d.dialogID)),
-            DataManager.I.zeni, DataManager.I.diamond));
+            DataManager.I.zeni, DataManager.I.diamond)
+            + (SingletonMono<AudioManager>.IsInstanceValid() && AudioManager.I.musicSource.isPlaying ? " | music " + AudioManager.I.currentMusic : ""));
         foreach (BaseCharacter fighter in UnityEngine.Object.FindObjectsOfType<BaseCharacter>())
             sb.AppendLine(string.Format("  {0}: HP {1}/{2} KI {3:0}/{4:0} {5}", fighter.name, fighter.HP, fighter.maxHP,
                 fighter.KI, fighter.maxKI, fighter.stateID));

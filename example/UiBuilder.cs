@@ -43,6 +43,28 @@ public static class UiBuilder
         ["ShopView.shopItem"] = typeof(ShopItem),
     };
 
+    // Labels the scene placed inside a handler's button (their code colours the parent's Image).
+    static readonly Dictionary<string, string> InsideButton = new Dictionary<string, string>
+    {
+        ["SettingView.LBL_SOUND"] = "OnSoundChange",
+        ["SettingView.LBL_MUSIC"] = "OnMusicChange",
+        ["SettingView.LBL_VIBRATE"] = "OnVibrateChange",
+    };
+
+    // Handlers the scene wired onto a button field of the same component instead of a button of their own.
+    static readonly Dictionary<string, string> HandlerOnField = new Dictionary<string, string>
+    {
+        ["NoelGiftDialog.OnOK"] = "OKButton",
+        ["NoelGiftDialog.OnClaim"] = "ClaimButton",
+        ["DailyTaskPanel.DoubleReward"] = "BTN_DAILY_TASK_X2",
+        ["DailyTaskPanel.RefreshTask"] = "BTN_DAILY_TASK_REFRESH",
+        ["VersusView.OnP1ChooseDone"] = "P1DoneBtn",
+        ["VersusView.OnP2ChooseDone"] = "P2DoneBtn",
+    };
+
+    // Parts whose art carries a caption; their Text shows the part's name.
+    static readonly HashSet<string> Captioned = new HashSet<string> { "TutorialView.tutorialStep" };
+
     // Handlers are the public "On..." methods and these; engine messages are not.
     static readonly HashSet<string> OtherHandlers = new HashSet<string>
     {
@@ -90,7 +112,11 @@ public static class UiBuilder
                 Lengths.TryGetValue(key, out int n);
                 Array arr = Array.CreateInstance(ft.GetElementType(), n);
                 for (int i = 0; i < n; i++)
+                {
                     arr.SetValue(Part(go, f.Name + i, ft.GetElementType(), depth), i);
+                    if (Captioned.Contains(key))
+                        go.transform.Find(f.Name + i + "/Text").GetComponent<Text>().text = f.Name + i;
+                }
                 f.SetValue(comp, arr);
             }
             else if (IsPart(ft) && (f.GetValue(comp) as UnityEngine.Object) == null)
@@ -118,15 +144,20 @@ public static class UiBuilder
                 for (int i = 0; i < count; i++)
                     HandlerButton(go, comp, m.Name, i.ToString());
         }
+        foreach (KeyValuePair<string, string> inside in InsideButton)
+            if (inside.Key.StartsWith(type.Name + ".") && go.transform.Find(inside.Value) != null)
+                go.transform.Find(inside.Key.Substring(type.Name.Length + 1)).SetParent(go.transform.Find(inside.Value), false);
         return comp;
     }
 
     static void HandlerButton(GameObject parent, Component target, string method, string arg)
     {
         string name = arg == null ? method : method + "(" + arg + ")";
-        if (parent.transform.Find(name) != null)
+        if (HandlerOnField.TryGetValue(target.GetType().Name + "." + method, out string field))
+            name = field;
+        else if (parent.transform.Find(name) != null)
             return;
-        Button button = (Button)Part(parent, name, typeof(Button), 9);
+        Button button = field != null ? parent.transform.Find(field).GetComponent<Button>() : (Button)Part(parent, name, typeof(Button), 9);
         button.onClick.AddPersistentListener(target, method, arg);
     }
 
@@ -164,6 +195,9 @@ public static class UiBuilder
             return child.transform;
         if (type.Assembly == typeof(View).Assembly && depth < 3)
             return Add(child, type, depth + 1);
-        return child.AddComponent(type);
+        Component part = child.AddComponent(type);
+        if (part is Spine.Unity.SkeletonGraphic graphic)
+            graphic.skeletonDataAsset = Resources.Load<Spine.Unity.SkeletonDataAsset>("Spine/Fighter");
+        return part;
     }
 }

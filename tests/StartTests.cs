@@ -12,6 +12,9 @@ public class StartTests
         DataManager.I.AddDiamond(7);
         DataManager.I.UnlockNewCharacter(CurrencyType.ZENIE, 300, "GOHAN");
         DataManager.I.isMusicOn = false;
+        DataManager.I.isSoundOn = false;
+        DataManager.I.isVibrateOn = false;
+        DataManager.I.UpdateDailyMission(Constants.DailyTask.PLAY_VERSUS, 1);
 
         Play.Boot(dir);
 
@@ -20,6 +23,9 @@ public class StartTests
         Assert.Equal(7, DataManager.I.diamond);
         Assert.True(DataManager.I.IsUnlockCharacter("GOHAN"));
         Assert.False(DataManager.I.isMusicOn);
+        Assert.False(DataManager.I.isSoundOn);
+        Assert.False(DataManager.I.isVibrateOn);
+        Assert.Equal(1, DataManager.I.GetDailyMission(Constants.DailyTask.PLAY_VERSUS).number);
     }
 
     [Fact]
