@@ -48,7 +48,8 @@ public class Host
         switch (words[0])
         {
             case "click":
-                int n = int.Parse(arg);
+                // By number, or by the button's name.
+                int n = int.TryParse(arg, out int number) ? number : Buttons.FindIndex(b => b.name == arg) + 1;
                 if (n < 1 || n > Buttons.Count)
                     return "no button " + arg + "\n" + Screen();
                 try
@@ -69,7 +70,9 @@ public class Host
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "press":
+                // A tap is quick: a few frames pass, so taps typed one after another can beat a clash.
                 CF2Input.PressButton(arg.ToUpperInvariant());
+                wait = 2 * Engine.FrameTime;
                 break;
             case "hold":
                 string[] hold = arg.Split(' ');

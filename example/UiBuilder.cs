@@ -60,6 +60,10 @@ public static class UiBuilder
         ["DailyTaskPanel.RefreshTask"] = "BTN_DAILY_TASK_REFRESH",
         ["VersusView.OnP1ChooseDone"] = "P1DoneBtn",
         ["VersusView.OnP2ChooseDone"] = "P2DoneBtn",
+        ["RewardView.OnClaim"] = "BTN_CLAIM",
+        ["RewardView.OnMainMenu"] = "BTN_MAIN_MENU",
+        ["RewardView.OnReborn"] = "BTN_REBORN",
+        ["RewardView.OnRebornDiamond"] = "BTN_REBORN_DIAMOND",
     };
 
     // Parts whose art carries a caption; their Text shows the part's name.

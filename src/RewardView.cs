@@ -229,7 +229,7 @@ public class RewardView : View
         SingletonMono<InGameManager>.I.ChangeScene();
     }
 
-    void OnDoubleReward()
+    public void OnDoubleReward()
     {
         bool succ = AdsManager.I.ShowVideo(
             (AdsManager.AdsVideoEndError error) => {
