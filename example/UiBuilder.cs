@@ -123,6 +123,11 @@ public static class UiBuilder
                 }
                 f.SetValue(comp, arr);
             }
+            else if (ft == typeof(Sprite[]) && Lengths.TryGetValue(key, out int sprites))
+            {
+                // Art the callers index: blank sprites named after the field.
+                f.SetValue(comp, Enumerable.Range(0, sprites).Select(i => Resources.Load<Sprite>(f.Name + i)).ToArray());
+            }
             else if (IsPart(ft) && (f.GetValue(comp) as UnityEngine.Object) == null)
             {
                 f.SetValue(comp, Part(go, f.Name, ft, depth));

@@ -13,12 +13,9 @@ namespace UnityEngine
         static double s_time, s_unscaledTime;
         public static float time => (float)s_time;
         public static float unscaledTime => (float)s_unscaledTime;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
 
         internal static void Advance(float dt)
         {
@@ -42,7 +39,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static void Log(object message) { Engine.Print(Str(message)); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
@@ -108,9 +104,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => s_down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButton(int button) => s_held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static bool anyKeyDown => s_down.Count > 0;
-        public static int touchCount => 0;
         public static bool multiTouchEnabled { get; set; }
     }
 
@@ -118,7 +111,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi => 320f;
         public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
@@ -156,14 +148,11 @@ namespace UnityEngine
         // The host may set it to simulate being offline.
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static string version => "1.0";
         public static string identifier => "com.example.fightgame";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
 
         public static void Quit() { Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Engine.Print("[url] " + url); }
@@ -175,8 +164,6 @@ namespace UnityEngine
             targetFrameRate = -1;
         }
     }
-
-    public enum SystemLanguage { English = 10, Vietnamese = 39, Unknown = 42 }
 
     public static class SystemInfo
     {
@@ -190,9 +177,6 @@ namespace UnityEngine
             }
         }
 
-        public static string deviceModel => "Stand-in Device";
-        public static string operatingSystem => "Android OS 10";
-        public static int systemMemorySize => 4096;
     }
 
     public static class PlayerPrefs

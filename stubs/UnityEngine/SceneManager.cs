@@ -26,7 +26,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => m_index;
         public string name => "Scene" + m_index;
-        public bool isLoaded => true;
         public bool IsValid() => true;
         public GameObject[] GetRootGameObjects() => new System.Collections.Generic.List<GameObject>(Engine.Roots).ToArray();
     }
@@ -35,8 +34,6 @@ namespace UnityEngine.SceneManagement
     {
         internal static int s_active;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => 4;
         public static Scene GetActiveScene() => new Scene { m_index = s_active };
 
         // Host hook: a LoadSceneAsync is not done yet.
