@@ -49,6 +49,8 @@ public static class UiBuilder
         ["SettingView.LBL_SOUND"] = "OnSoundChange",
         ["SettingView.LBL_MUSIC"] = "OnMusicChange",
         ["SettingView.LBL_VIBRATE"] = "OnVibrateChange",
+        ["ShopItem.LBL_PRICE"] = "BTN_UNLOCK",
+        ["ShopItem.VIEWADS"] = "BTN_UNLOCK",
     };
 
     // Handlers the scene wired onto a button field of the same component instead of a button of their own.

@@ -1,6 +1,6 @@
 /// <summary>
 /// Identifies each popup dialog by a fixed integer. None is -1 and the named dialogs run from 2 to
-/// 26, with no member at 0 or 1, so default(DialogIndex), which is 0, matches no named dialog.
+/// 28, with no member at 0 or 1, so default(DialogIndex), which is 0, matches no named dialog.
 /// </summary>
 public enum DialogIndex
 {
@@ -30,4 +30,6 @@ public enum DialogIndex
     BoosterDialogAfterBuyIAP = 24,
     DailyRewardDialog = 25,
     HelpDialog = 26,
+    BuyPoorComboPack1Dialog = 27,
+    BuyPoorComboPack2Dialog = 28,
 }

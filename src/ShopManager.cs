@@ -429,6 +429,7 @@ public class ShopManager : SingletonMono<ShopManager> {
                         break;
                     case AGame_Unlock_Booster:
                         {
+                            DialogManager.Show(DialogIndex.BoosterDialogAfterBuyIAP);
                         }
                         break;
                     case AGame_RemoveAds:
