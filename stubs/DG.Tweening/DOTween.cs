@@ -17,7 +17,7 @@ namespace DG.Tweening
     public class Tween
     {
         internal object target;
-        internal float duration, delay, elapsed;
+        internal float duration, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
@@ -30,11 +30,9 @@ namespace DG.Tweening
         internal bool Advance(float dt)
         {
             elapsed += dt;
-            if (elapsed < delay)
-                return true;
             if (apply == null)
                 apply = setup();
-            float t = elapsed - delay;
+            float t = elapsed;
             bool done = loops >= 0 && t >= duration * loops;
             int loop = duration <= 0f ? loops - 1 : (int)(t / duration);
             float p = duration <= 0f ? 1f : (t - loop * duration) / duration;
