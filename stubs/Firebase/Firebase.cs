@@ -2,36 +2,24 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableDisabled, UnavailableInvalid, UnavailableMissing, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public class FirebaseApp
     {
-        internal static int mainThread = -1, checks, offThreadLogs;
-
         public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
 
         static FirebaseApp()
         {
-            Engine.OnTweenUpdate += dt =>
-            {
-                if (!SpinWait.SpinUntil(() => Volatile.Read(ref offThreadLogs) >= Volatile.Read(ref checks), 2000))
-                    Volatile.Write(ref offThreadLogs, Volatile.Read(ref checks));
-                Analytics.FirebaseAnalytics.Flush();
-            };
+            Engine.OnTweenUpdate += dt => Analytics.FirebaseAnalytics.Flush();
         }
 
-        // The game continues this task with ContinueWith, which runs on a pool thread and logs one event when
-        // dependencies are available; the frame hook above waits for that line so runs stay repeatable.
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
-            mainThread = Environment.CurrentManagedThreadId;
-            Interlocked.Increment(ref checks);
             return Task.FromResult(DependencyStatus.Available);
         }
     }
@@ -64,11 +52,8 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
+            // Queued: the game logs from the pool thread its ContinueWith runs on; the frame loop prints them.
             pending.Enqueue("[event] firebase " + name + string.Concat(parameters.Select(p => " " + p.name + "=" + p.value)));
-            if (FirebaseApp.mainThread == -1 || FirebaseApp.mainThread == Environment.CurrentManagedThreadId)
-                Flush();
-            else
-                Interlocked.Increment(ref FirebaseApp.offThreadLogs);
         }
     }
 }
