@@ -29,15 +29,6 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] public Skeleton skeleton;
 
-        public Skeleton Skeleton
-        {
-            get
-            {
-                Initialize(false);
-                return skeleton;
-            }
-        }
-
         public virtual void Initialize(bool overwrite)
         {
             if (skeleton == null || overwrite)

@@ -25,7 +25,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -69,10 +69,6 @@ namespace UnityEngine.Networking
                 m_Done = true;
             });
             return new UnityWebRequestAsyncOperation { m_Request = this };
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -13,10 +13,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         [NonSerialized] bool m_Playing;
-        [NonSerialized] bool m_Paused;
 
         public bool isPlaying
         {
@@ -26,25 +24,16 @@ namespace UnityEngine
         public void Play()
         {
             m_Playing = true;
-            m_Paused = false;
         }
 
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
         }
 
         public void Pause()
         {
-            m_Paused = m_Playing;
             m_Playing = false;
-        }
-
-        public void UnPause()
-        {
-            m_Playing = m_Playing || m_Paused;
-            m_Paused = false;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUIStyle, GUISkin, GUIContent) as the game uses it (the engine is not available here).
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUIStyle, GUISkin) as the game uses it (the engine is not available here).
 using System;
 using System.Collections.Generic;
 
@@ -14,22 +14,11 @@ namespace UnityEngine
     {
         public GUIStyleState normal = new GUIStyleState();
         public int fontSize;
-        public bool wordWrap;
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { normal = other.normal; fontSize = other.fontSize; wordWrap = other.wordWrap; }
     }
 
     public class GUISkin
     {
         public GUIStyle button = new GUIStyle();
-        public GUIStyle label = new GUIStyle();
-        public GUIStyle box = new GUIStyle();
-    }
-
-    public class GUIContent
-    {
-        public string text;
-        public GUIContent(string text) { this.text = text; }
     }
 
     public static class GUI
@@ -38,7 +27,6 @@ namespace UnityEngine
         static List<string> s_drawing = new List<string>();
 
         public static GUISkin skin { get; set; } = new GUISkin();
-        public static Color color { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
 
         // Host hooks: press a button by its label during the next OnGUI pass; the button labels drawn in the last pass.
@@ -61,17 +49,10 @@ namespace UnityEngine
             skin = new GUISkin();
         }
 
-        public static bool Button(Rect position, string text) => Button(position, text, skin.button);
-        public static bool Button(Rect position, GUIContent content) => Button(position, content.text, skin.button);
-
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             s_drawing.Add(text);
             return enabled && s_pressed.Remove(text);
         }
-
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
     }
 }

@@ -31,15 +31,11 @@ namespace UnityEngine
         }
 
         public Transform transform => m_transform;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => !m_destroyed && !m_prefab && m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
         internal bool ActiveChain => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.ActiveChain);
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -74,9 +70,6 @@ namespace UnityEngine
                 m_transform = rt;
                 return rt;
             }
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             Component comp = AddComponentInternal(type);
             if (comp is MonoBehaviour mb && Engine.s_defer == 0 && !m_prefab) mb.Refresh();
             return comp;
@@ -93,9 +86,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => m_components.FirstOrDefault(c => type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => m_components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => m_components.Where(c => type.IsInstanceOfType(c)).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -103,12 +94,9 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive) => Collect(type, includeInactive, true).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, true).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, includeInactive, true).ToArray();
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => (T)(object)Collect(typeof(T), includeInactive, false).FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Collect(type, false, false).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Collect(typeof(T), includeInactive, false).Cast<T>().ToArray();
 
         IEnumerable<Component> Collect(Type type, bool includeInactive, bool down)
         {
@@ -129,18 +117,12 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {

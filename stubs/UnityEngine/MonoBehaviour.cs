@@ -33,7 +33,7 @@ namespace UnityEngine
                 m_live = false;
                 Engine.Call(this, "OnDisable");
             }
-            if (!gameObject.activeInHierarchy) Engine.StopCoroutines(this, c => !c.m_invoke);
+            if (!gameObject.activeInHierarchy) Engine.StopCoroutines(this, c => true);
         }
 
         internal bool CallMessage(string methodName, object value)
@@ -43,8 +43,6 @@ namespace UnityEngine
             Engine.Invoke(this, m, m.GetParameters().Length == 1 ? new[] { value } : null);
             return true;
         }
-
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -77,40 +75,7 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_routine == routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName && !c.m_invoke); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => !c.m_invoke); }
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            var c = new Coroutine(this, InvokeRoutine(methodName, time, repeatRate)) { m_methodName = methodName, m_invoke = true };
-            Engine.s_coroutines.Add(c);
-            c.Advance();
-        }
-
-        IEnumerator InvokeRoutine(string methodName, float time, float repeatRate)
-        {
-            yield return time > 0 ? new WaitForSeconds(time) : null;
-            while (true)
-            {
-                if (isActiveAndEnabled || repeatRate < 0)
-                {
-                    MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-                    if (m == null) Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
-                    else Engine.Invoke(this, m, null);
-                }
-                if (repeatRate < 0) yield break;
-                yield return repeatRate > 0 ? new WaitForSeconds(repeatRate) : null;
-            }
-        }
-
-        public void CancelInvoke() { Engine.StopCoroutines(this, c => c.m_invoke); }
-        public void CancelInvoke(string methodName) { Engine.StopCoroutines(this, c => c.m_invoke && c.m_methodName == methodName); }
-        public bool IsInvoking() => Engine.s_coroutines.Any(c => c.m_owner == this && c.m_invoke && !c.m_done);
-        public bool IsInvoking(string methodName) => Engine.s_coroutines.Any(c => c.m_owner == this && c.m_invoke && !c.m_done && c.m_methodName == methodName);
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_methodName == methodName); }
     }
 
     public class YieldInstruction
@@ -123,7 +88,6 @@ namespace UnityEngine
         internal readonly IEnumerator m_routine;
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal string m_methodName;
-        internal bool m_invoke;
         internal bool m_done;
         object m_wait;
         float m_until;
@@ -137,15 +101,12 @@ namespace UnityEngine
             m_stack.Push(routine);
         }
 
-        internal void Stop() { m_done = true; }
-
         internal bool IsDue(bool endOfFrame)
         {
             bool later = Time.frameCount > m_frame;
             if (m_wait is WaitForEndOfFrame) return endOfFrame && (later || !m_inEndOfFrame);
             if (endOfFrame || !later) return false;
             if (m_wait is WaitForSeconds) return Time.time >= m_until;
-            if (m_wait is WaitForSecondsRealtime) return Time.unscaledTime >= m_until;
             if (m_wait is Coroutine c) return c.m_done;
             if (m_wait is AsyncOperation op) return op.isDone;
             return true;
@@ -190,7 +151,6 @@ namespace UnityEngine
                 m_frame = Time.frameCount;
                 m_inEndOfFrame = Engine.s_endOfFrame;
                 if (cur is WaitForSeconds w) m_until = Time.time + w.m_seconds;
-                if (cur is WaitForSecondsRealtime wr) m_until = Time.unscaledTime + wr.waitTime;
                 return;
             }
         }
@@ -206,10 +166,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // A yield that keeps the coroutine waiting while keepWaiting is true (checked once a frame).
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -219,12 +175,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
@@ -232,23 +182,8 @@ namespace UnityEngine
         public override bool keepWaiting => !m_predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type t = Engine.FindType(className);
-            return t == null ? null : CreateInstance(t);
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);

@@ -68,13 +68,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return s_registered.Where(kv => kv.Key.StartsWith(path)).Select(kv => kv.Value).OfType<T>().ToArray();
-        }
-
         public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_done = true, m_progress = 1f };
     }
 
     public static class JsonUtility

@@ -9,55 +9,36 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        static double s_time, s_unscaledTime;
+        static double s_time;
         public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             s_time += (double)dt * timeScale;
-            s_unscaledTime += dt;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = 0f;
-            s_time = s_unscaledTime = 0;
+            deltaTime = 0f;
+            s_time = 0;
             frameCount = 0;
             timeScale = 1f;
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
     public static class Debug
     {
         public static void Log(object message) { Engine.Print(Str(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Engine.Print("Warning: " + Str(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Engine.Print("Error: " + Str(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e)
         {
             string at = e.StackTrace?.Split('\n')[0].Trim();
             Engine.Print("Exception: " + e.GetType().Name + ": " + e.Message + (at == null ? "" : " (" + at + ")"));
         }
-        public static void LogException(Exception e, Object context) { LogException(e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
         static string Str(object m) => m == null ? "Null" : m.ToString();
     }
 
@@ -76,7 +57,6 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_queued = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 
         // Host hook: the key is down during the next frame only.
         public static void PressKey(KeyCode key) { s_queued.Add(key); }
@@ -85,47 +65,25 @@ namespace UnityEngine
         {
             s_down.Clear();
             s_down.UnionWith(s_queued);
-            s_held.UnionWith(s_queued);
             s_queued.Clear();
         }
-
-        internal static void EndFrame() { s_held.ExceptWith(s_down); }
 
         internal static void Reset()
         {
             s_queued.Clear();
             s_down.Clear();
-            s_held.Clear();
         }
 
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-        public static bool GetKey(KeyCode key) => s_held.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => s_down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => s_held.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool multiTouchEnabled { get; set; }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-    }
-
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 
     public static class Application
     {
@@ -147,12 +105,6 @@ namespace UnityEngine
 
         // The host may set it to simulate being offline.
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string version => "1.0";
-        public static string identifier => "com.example.fightgame";
 
         public static void Quit() { Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Engine.Print("[url] " + url); }
@@ -161,7 +113,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            targetFrameRate = -1;
         }
     }
 
@@ -212,7 +163,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -221,30 +171,10 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && (v is double || v is float || v is long) ? Convert.ToSingle(v) : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object v;
             return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented)); }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SceneManagement (SceneManager, Scene) and AsyncOperation (the engine is not available here).
+// Stand-in for UnityEngine.SceneManagement (SceneManager) and AsyncOperation (the engine is not available here).
 using System;
 
 namespace UnityEngine
@@ -12,36 +12,18 @@ namespace UnityEngine
         public virtual bool isDone => m_done;
         public virtual float progress => m_progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
-    public struct Scene
-    {
-        internal int m_index;
-
-        public int buildIndex => m_index;
-        public string name => "Scene" + m_index;
-        public bool IsValid() => true;
-        public GameObject[] GetRootGameObjects() => new System.Collections.Generic.List<GameObject>(Engine.Roots).ToArray();
-    }
-
     public static class SceneManager
     {
-        internal static int s_active;
-
-        public static Scene GetActiveScene() => new Scene { m_index = s_active };
-
         // Host hook: a LoadSceneAsync is not done yet.
         public static bool IsLoading => Engine.s_loads.Count > 0;
 
         // Destroys the objects not kept with DontDestroyOnLoad and has the host build the scene (at the end of the frame when called inside one).
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Engine.LoadScene(sceneBuildIndex); }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
@@ -49,7 +31,5 @@ namespace UnityEngine.SceneManagement
             Engine.s_loads.Add(op);
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
     }
 }

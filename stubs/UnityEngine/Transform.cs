@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_parent;
@@ -42,8 +40,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = FromTo(Vector3.right, value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = FromTo(Vector3.up, value); } }
-        public Vector3 forward => rotation * Vector3.forward;
 
         // In the XY plane; a reversed direction turns about the other in-plane axis, as a sprite flip does.
         static Quaternion FromTo(Vector3 from, Vector3 to)
@@ -69,36 +65,11 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        public void Translate(Vector3 d) { Translate(d, Space.Self); }
-        public void Translate(Vector3 d, Space space) { position += space == Space.World ? d : TransformDirection(d); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { m_localRotation = m_localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => m_parent == null ? Engine.RootIndex(gameObject) : m_parent.m_children.IndexOf(this);
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null) return;
-            m_parent.m_children.Remove(this);
-            m_parent.m_children.Insert(Math.Max(0, Math.Min(index, m_parent.m_children.Count)), this);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true;
-            return false;
-        }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -135,19 +106,11 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_children.ToArray()) c.SetParent(null, true);
-        }
     }
 
     public class RectTransform : Transform
     {
         internal Vector2 m_sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         internal override void CopyTo(Transform t)
         {
@@ -155,9 +118,6 @@ namespace UnityEngine
             if (t is RectTransform r)
             {
                 r.m_sizeDelta = m_sizeDelta;
-                r.anchorMin = anchorMin;
-                r.anchorMax = anchorMax;
-                r.pivot = pivot;
             }
         }
 
@@ -168,20 +128,6 @@ namespace UnityEngine
             set { m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return m_localPosition; }
-            set { m_localPosition = value; }
-        }
-
         public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
-        public Rect rect => new Rect(-m_sizeDelta.x * pivot.x, -m_sizeDelta.y * pivot.y, m_sizeDelta.x, m_sizeDelta.y);
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) m_sizeDelta.x = size; else m_sizeDelta.y = size;
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }
