@@ -7,8 +7,6 @@ using UnityEngine.UI;
 public static class BattleScene
 {
     const int PlayerHitbox = 8, AiHitbox = 9, BeamLayer = 10;
-    static Transform ghostFx;
-    static Action<FighterEffectSpam> fillEffects;
 
     public static void Build()
     {
@@ -51,12 +49,12 @@ public static class BattleScene
         Map("Map/Map_1");
         Map("Map/Map_2");
 
-        ghostFx = Fx("GhostFx", true, false);
+        Transform ghostFx = Fx("GhostFx", true, false);
         Transform aura = Fx("AuraFx", false), ground1 = Fx("ChargeKiGround1", false, false);
         Transform ground2 = Fx("ChargeKiGround2", false, false), tranformAura = Fx("TranformAura", false);
         Transform superAura = Fx("SuperAura", false, false), jump = Fx("JumpFx", true), move = Fx("MoveFx", true);
         Transform smoke = Fx("SmokeFx", true), smash = Fx("GroundSmash", true, false);
-        fillEffects = spam =>
+        Action<FighterEffectSpam> fillEffects = spam =>
         {
             spam.ghostPrefab = ghostFx;
             spam.auraPrefab = Item(aura);
@@ -70,8 +68,8 @@ public static class BattleScene
             spam.groundSmash = Item(smash);
             spam.blockFxPrefab = Item(hitFx);
         };
-        Fighter("Characters/PLAYER", typeof(PlayerControl), PlayerHitbox, AiHitbox);
-        Fighter("Characters/AI", typeof(NpcControl), AiHitbox, PlayerHitbox);
+        Fighter("Characters/PLAYER", typeof(PlayerControl), PlayerHitbox, AiHitbox, fillEffects, ghostFx);
+        Fighter("Characters/AI", typeof(NpcControl), AiHitbox, PlayerHitbox, fillEffects, ghostFx);
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -159,7 +157,7 @@ public static class BattleScene
     }
 
     // A fighter: controller on the root, BODY with SPRITE, ghost, attack collider and hitbox under it.
-    static void Fighter(string path, Type control, int ownLayer, int opLayer)
+    static void Fighter(string path, Type control, int ownLayer, int opLayer, Action<FighterEffectSpam> fillEffects, Transform ghostFx)
     {
         GameObject root = Root(path);
         BaseCharacter fighter = (BaseCharacter)root.AddComponent(control);

@@ -68,18 +68,15 @@ public static class Scenes
         Type type = index == DialogIndex.HelpDialog ? typeof(BaseDialog)
             : name.StartsWith("BuyFighterPack") ? typeof(BuyFighterPackDialog)
             : typeof(View).Assembly.GetType(name);
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        root.AddComponent<RectTransform>();
+        GameObject root = UiBuilder.Prefab(type, name);
         GameObject content = new GameObject("Content");
         content.AddComponent<RectTransform>();
         content.transform.SetParent(root.transform, false);
-        BaseDialog dialog = (BaseDialog)UiBuilder.Add(root, type, 0);
+        BaseDialog dialog = root.GetComponent<BaseDialog>();
         dialog.dialogID = index;
+        // The pack's place in ShopManager.AGamePack.
         if (dialog is BuyFighterPackDialog pack)
             pack.PackIndex = (int)index - 2;
-        Engine.MakePrefab(root);
-        root.SetActive(true);
         return dialog;
     }
 

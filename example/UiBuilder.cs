@@ -82,21 +82,15 @@ public static class UiBuilder
         "OnApplicationQuit", "OnValidate",
     };
 
-    public static GameObject Prefab(Type type, string name, bool ui = true)
+    public static GameObject Prefab(Type type, string name)
     {
         GameObject root = new GameObject(name);
         root.SetActive(false);
-        if (ui)
-            root.AddComponent<RectTransform>();
+        root.AddComponent<RectTransform>();
         Add(root, type, 0);
         Engine.MakePrefab(root);
         root.SetActive(true);
         return root;
-    }
-
-    public static GameObject Prefab<T>(string name) where T : Component
-    {
-        return Prefab(typeof(T), name);
     }
 
     // Adds the component and wires its fields and handlers.
