@@ -101,7 +101,7 @@ public class MenuTests
         Host host = Play.Boot(dir);
         string screen = host.Click("OnShop");
         Assert.Contains("BTN_UNLOCK/LBL_PRICE: x300 | BTN_UNLOCK/LBL_PRICE: x50 | BTN_UNLOCK/LBL_PRICE: x500 | "
-            + "BTN_UNLOCK/VIEWADS: View total 3 Ads to unlock | BTN_UNLOCK/VIEWADS: View 0/2 Ads to unlock | "
+            + "BTN_UNLOCK/VIEWADS: View total 30 Ads to unlock | BTN_UNLOCK/VIEWADS: View 0/2 Ads to unlock | "
             + "OBJ_GOTOSTORE/Text: NOEL GIFT | OBJ_UNLOCKED/Text: COMMING SOON!", screen);
 
         Assert.Contains("Are you sure you want to buy GOHAN?", ClickNth(host, "BTN_UNLOCK", 0));
@@ -148,8 +148,9 @@ public class MenuTests
         host.Click("OBJ_GOTOSTORE");
         Assert.False(DataManager.I.IsUnlockCharacter("Boss15"));
 
-        // a third video seen elsewhere unlocks the ads fighter when the shop opens
-        DataManager.I.ViewRewaredAds();
+        // the thirtieth video seen elsewhere unlocks the ads fighter when the shop opens
+        for (int i = 2; i < 30; i++)
+            DataManager.I.ViewRewaredAds();
         host = Play.Boot(dir);
         Assert.Contains("You have unlocked a new warrior!!", host.Click("OnShop"));
         Assert.True(DataManager.I.IsUnlockCharacter("TRUNKS"));

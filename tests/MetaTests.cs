@@ -62,9 +62,9 @@ public class MetaTests
         string dir = Play.NewDataDir();
         Play.Boot(dir);
         // what RewardView counts after two versus fights and an arcade fight
-        DataManager.I.UpdateDailyMission(DailyTask.PLAY_VERSUS, 1);
-        DataManager.I.UpdateDailyMission(DailyTask.PLAY_VERSUS, 1);
-        DataManager.I.UpdateDailyMission(DailyTask.PLAY_ARCADE, 1);
+        DataManager.I.UpdateDailyMission(1, 1);
+        DataManager.I.UpdateDailyMission(1, 1);
+        DataManager.I.UpdateDailyMission(2, 1);
         Host host = Play.Boot(dir);
         string screen = host.Click("OnDailyMission");
         Assert.Contains("dailyTaskList0/LBL_TASK_PROGRESS: 进度: 2/2", screen);
@@ -94,7 +94,7 @@ public class MetaTests
         string dir = Play.NewDataDir();
         Play.Boot(dir);
         // fights, a reborn by video and casino spins, as RewardView and CasinoView count them
-        foreach (int id in new[] { DailyTask.PLAY_VERSUS, DailyTask.PLAY_ARCADE, DailyTask.PLAY_SURVIVAL, DailyTask.REBORN_BY_VIDEO, DailyTask.USE_CASINO })
+        foreach (int id in new[] { 1, 2, 3, 4, DailyTask.USE_CASINO })
             DataManager.I.UpdateDailyMission(id, 3);
         Host host = Play.Boot(dir);
         host.Click("OnDailyMission");

@@ -14,7 +14,7 @@ public class StartTests
         DataManager.I.isMusicOn = false;
         DataManager.I.isSoundOn = false;
         DataManager.I.isVibrateOn = false;
-        DataManager.I.UpdateDailyMission(Constants.DailyTask.PLAY_VERSUS, 1);
+        DataManager.I.UpdateDailyMission(1, 1);
 
         Play.Boot(dir);
 
@@ -25,7 +25,7 @@ public class StartTests
         Assert.False(DataManager.I.isMusicOn);
         Assert.False(DataManager.I.isSoundOn);
         Assert.False(DataManager.I.isVibrateOn);
-        Assert.Equal(1, DataManager.I.GetDailyMission(Constants.DailyTask.PLAY_VERSUS).number);
+        Assert.Equal(1, DataManager.I.GetDailyMission(1).number);
     }
 
     [Fact]
