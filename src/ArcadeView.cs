@@ -42,6 +42,7 @@ public class ArcadeView : View
     {
         SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
 		SingletonMono<GameManager>.I.map = 0;
+		currentMap = 0;
 		stageName.text = ConfigDataManager.configBattleMap.records[0].name;
         OnChooseFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
 

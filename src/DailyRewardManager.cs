@@ -120,7 +120,7 @@ public class DailyRewardManager : Singleton<DailyRewardManager>, ISaveData
 
 	public bool CanClaimReward()
 	{
-		return true;
+		return mData.ClaimedDay < Config.Record.Count;
 	}
 
 	public void ClaimReward()

@@ -118,7 +118,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
 		para["User_Collection"] = DataManager.I.GetNumUnlockedCharacter();
 		para["Ads_Type"] = adsType;
 
-		TrackingManager.I.TrackEvent("BUY_IAP", para);
+		TrackingManager.I.TrackEvent("WATCH_ADS", para);
 
 		// The ad view is counted after the event is sent, then saved at once.
 		mSaveData.AdsCount++;
@@ -133,7 +133,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
 		para["User_Collection"] = DataManager.I.GetNumUnlockedCharacter();
 		para["Mode"] = mode;
 
-		TrackingManager.I.TrackEvent("BUY_IAP", para);
+		TrackingManager.I.TrackEvent("START_GAME", para);
 	}
 
 	public void TrackingUseBooster(string booster, string mode) {
@@ -144,7 +144,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
 		para["Booster"] = booster;
 		para["Mode"] = mode;
 
-		TrackingManager.I.TrackEvent("BUY_IAP", para);
+		TrackingManager.I.TrackEvent("USE_BOOSTER", para);
 	}
 	
 }

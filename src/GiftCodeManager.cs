@@ -56,7 +56,7 @@ public class GiftCodeManager : SingletonMono<GiftCodeManager>, ISaveData
             return eReturnCode.UsedGiftCode;
         }
 
-        UnityWebRequest www = UnityWebRequest.Get(sUrl + giftcode);
+        using UnityWebRequest www = UnityWebRequest.Get(sUrl + giftcode);
         www.SendWebRequest();
 
         while (!www.isDone);
@@ -65,6 +65,11 @@ public class GiftCodeManager : SingletonMono<GiftCodeManager>, ISaveData
         {
             Debug.LogError(www.error);
             return eReturnCode.InternalError;
+        }
+
+        if (www.isHttpError)
+        {
+            return eReturnCode.Invalid_GiftCode;
         }
         var text = www.downloadHandler.text;
 

@@ -148,6 +148,7 @@ public class Kameha : BaseSkill {
         textureScale.x = newMidPos.x;
         renderer.material.mainTextureScale = textureScale;
         offset.x = Time.time * -5;
+        renderer.material.mainTextureOffset = offset;
 
         oppSpeed = 0f;
         // While the beam is pushed shorter than its caps, the owner's state is reloaded every
@@ -212,8 +213,8 @@ public class Kameha : BaseSkill {
 
                     if (hit != null) {
                         // Light hits need more than 0.15 s between them. After the fifth, the next
-                        // overlap lands the finisher with no time gate and sets isEndSkill, so
-                        // Update stops.
+                        // overlap lands the finisher once, with no time gate, and sets isEndSkill,
+                        // so Update stops.
                         if (hitTime < 5) {
                             if (Time.time - lastHitTime > .15f) {
                                 hitTime++;
@@ -230,6 +231,7 @@ public class Kameha : BaseSkill {
                             tmp.position = cols[i].point;
                             var param = new SuperSkillReloadParam (true, false, false);
                             owner.currentState.ReloadState (param);
+                            break;
                         }
                     }
                 }

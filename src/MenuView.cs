@@ -64,6 +64,8 @@ public class MenuView : View {
             }
         }
         texture2D.Apply();
+        if (this.texture2D != null)
+            Destroy(this.texture2D);
         this.texture2D = texture2D;
         Singleton<GameDataManager>.I.RegisterSaveData();
         SingletonMono<GiftCodeManager>.I.RegisterSaveData();

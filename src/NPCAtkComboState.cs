@@ -76,7 +76,7 @@ public class NPCAtkComboState : BasicState
             _parent.moveHandler.moveATK(velocity);
             if (_atkSpeed > 0)
             {
-                _atkSpeed -= stateData.friction * Time.deltaTime;
+                _atkSpeed = Mathf.Max(_atkSpeed - stateData.friction * Time.deltaTime, 0f);
             }
             else
             {

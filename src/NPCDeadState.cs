@@ -48,9 +48,9 @@ public class NPCDeadState : BasicState
         {
             _velocity.y -= gravity * Time.deltaTime;
 
-            if (_velocity.x > 0f)
+            if (Mathf.Abs(_velocity.x) > friction * Time.deltaTime)
             {
-                _velocity.x -= friction * Time.deltaTime;
+                _velocity.x -= (_velocity.x > 0f ? friction : -friction) * Time.deltaTime;
             }
             else
             {

@@ -16,6 +16,7 @@ public class NoelGiftDialog : BaseDialog
             OKButton.gameObject.SetActive(true);
             ClaimButton.gameObject.SetActive(false);
             CooldownText.gameObject.SetActive(true);
+            CooldownText.text = "Cooldown: " + TimeToString(remainTime);
 
             StartCoroutine(CRCooldown());
         }

@@ -60,7 +60,7 @@ public class PlayerAtkComboState : BasicState
             _parent.moveHandler.moveATK(posMove);
             if (_atkSpeed > 0)
             {
-                _atkSpeed -= stateData.friction * Time.deltaTime;
+                _atkSpeed = Mathf.Max(_atkSpeed - stateData.friction * Time.deltaTime, 0f);
             }
             else
             {

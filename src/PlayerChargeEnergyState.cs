@@ -95,7 +95,7 @@ public class PlayerChargeEnergyState : BasicState
         }
         else if (!_parent.inputCtr.charge)
         {
-            if (waitTime<0)
+            if (isMaxKi || waitTime<0)
             {
                 _parent.ChangeState(_parent.idleState);
             }

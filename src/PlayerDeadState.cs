@@ -41,9 +41,9 @@ public class PlayerDeadState : BasicState
         if (!_parent.moveHandler.isGrounded)
         {
             _velocity.y -= gravity * Time.deltaTime;
-            if (_velocity.x>0)
+            if (Mathf.Abs(_velocity.x) > friction * Time.deltaTime)
             {
-                _velocity.x -= friction * Time.deltaTime;
+                _velocity.x -= (_velocity.x > 0f ? friction : -friction) * Time.deltaTime;
             }
             else
             {

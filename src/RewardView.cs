@@ -165,8 +165,6 @@ public class RewardView : View
     {
         if (SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 && AdsManager.I.IsVideoAvaiable())
         {
-            ViewManager.SwitchView(ViewIndex.EmptyView);
-
             if (AdsManager.I.ShowVideo((AdsManager.AdsVideoEndError status) =>
             {
                 if (status == AdsManager.AdsVideoEndError.None)
@@ -182,7 +180,7 @@ public class RewardView : View
                 }
             }))
             {
-
+                ViewManager.SwitchView(ViewIndex.EmptyView);
             }
             else
             {

@@ -46,6 +46,7 @@ public class VersusView : View
     private void ResetData()
     {
         SingletonMono<GameManager>.I.map = 0;
+        currentMap = 0;
         stageName.text = ConfigDataManager.configBattleMap.records[0].name;
         p1Choose = false;
         OnChooseFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose == 0 ? 1 : 0);

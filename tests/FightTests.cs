@@ -45,6 +45,7 @@ public class FightTests
         Assert.Contains("== HelpView", loaded);
         Assert.Contains("Player_GOKU: HP 1200/1200 KI 50/100", loaded);
         Assert.Contains("NPC_VEGETA: HP 950/950 KI 50/100", loaded);
+        Assert.Contains("[event] facebook START_GAME", loaded);
         Assert.Contains("p1Hub/TXT_KI: 50%", loaded);
         Assert.NotNull(Object.FindObjectOfType<MapInfo>());
         host.Click("OnClose");
@@ -97,6 +98,22 @@ public class FightTests
     }
 
     [Fact]
+    public void TheBeamLandsFiveLightHitsThenTheFinisherOnce()
+    {
+        ToFight(1);
+        Npc.enabled = false;
+        HitboxArea hitbox = Npc.GetComponentInChildren<HitboxArea>();
+        Object.Instantiate(hitbox.gameObject, hitbox.transform.parent);
+        Object.Instantiate(hitbox.gameObject, hitbox.transform.parent);
+        P1.KI = 100;
+        P1.ChangeState(P1.ultimateMoveState);
+        for (int i = 0; i < 200; i++)
+            Engine.Step(Engine.FrameTime);
+        HitData light = Npc.GetHitData(HitDataIndexName.ULTIMATE_MOVE_1), finisher = Npc.GetHitData(HitDataIndexName.ULTIMATE_MOVE_0);
+        Assert.Equal(950 - 5 * light.dame - finisher.dame, Npc.HP);
+    }
+
+    [Fact]
     public void HitsHurtByHitDataDifficultyAndBoostAndHardHitsKnockBack()
     {
         ToFight(1);
@@ -140,6 +157,14 @@ public class FightTests
         Assert.Equal("GOKU", P1.currentPowerData.fighterName);
         Assert.Equal(1560, P1.maxHP);
         Assert.Equal(50, P1.KI);
+
+        // at the last power level a full charge only shows, and letting go goes back to idle
+        P1.ChangeState(P1.idleState);
+        P1.KI = P1.currentPowerData.maxKI;
+        P1.ChangeState(P1.chargeEnergyState);
+        for (int i = 0; i < 5; i++)
+            Engine.Step(Engine.FrameTime);
+        Assert.Equal(StateID.IdleStateID, P1.stateID);
     }
 
     [Fact]
@@ -165,8 +190,11 @@ public class FightTests
     public void AfterALossRebornCostsDiamondsAndReplayStartsTheSameFight()
     {
         Host host = ToFight(1);
+        P1.transform.position += new Vector3(0, 100, 0); // dies in the air, facing right
+        float x = P1.transform.position.x;
         P1.HP = 0;
         string lost = host.Run("wait 6");
+        Assert.True(P1.transform.position.x < x, "knocked back away from the enemy");
         Assert.Contains("== RewardView", lost);
         Assert.Contains("LBL_REWARD: x0", lost);
         Assert.Contains("[1] BTN_MAIN_MENU", lost);
@@ -210,6 +238,7 @@ public class FightTests
         Assert.Equal(2, GameManager.I.npc);
         Assert.Contains("IdleStateID", host.Run("wait 8"));
         Assert.Equal("GOHAN", ConfigDataManager.configFighter.records[GameManager.I.npc].name);
+        Assert.Equal(1200, P1.maxHP); // easy's HP bonus is not added again
 
     }
 

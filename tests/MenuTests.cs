@@ -175,6 +175,7 @@ public class MenuTests
         Assert.Contains("Watch ads video to get 20 Zenie!!", host.Click("OnWatchAdsBuyZenie"));
         screen = host.Click("optionButton");
         Assert.Contains("dialogs: BuyZeniDialog | zeni 150 | diamonds 10", screen);
+        Assert.Contains("[event] facebook WATCH_ADS", screen);
         host.Click("OnOK");
 
         Assert.Contains("[billing] purchase com.dragon.tinydiamond: not paid", host.Click("OnBuyIAPPack(0)"));

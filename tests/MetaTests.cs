@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Constants;
 using UnityEngine;
@@ -48,6 +49,12 @@ public class MetaTests
         host = Play.Boot(dir);
         Assert.Contains("Your daily reward: 5 Diamond!!", host.Click("ClaimButton"));
         Assert.Equal(5, DataManager.I.diamond);
+
+        // every reward claimed: the popup has nothing to claim
+        SetRewardDay(7);
+        host = Play.Boot(dir);
+        DailyRewardManager.I.OpenDailyRewardPopup();
+        Assert.DoesNotContain("ClaimButton", host.Screen());
     }
 
     // The saved reward progress with its last claim set back to yesterday.
@@ -285,7 +292,7 @@ static class GiftServer
             {
                 HttpListenerContext context = listener.GetContext();
                 string file = Path.Combine(dir, Path.GetFileName(context.Request.Url.AbsolutePath));
-                byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+                byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes("<html><body>404 Not Found</body></html>");
                 context.Response.StatusCode = File.Exists(file) ? 200 : 404;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();

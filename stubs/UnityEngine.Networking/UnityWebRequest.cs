@@ -25,7 +25,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -35,6 +35,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
 
         public bool isDone
         {
@@ -57,6 +58,7 @@ namespace UnityEngine.Networking
                         downloadHandler.text = await response.Content.ReadAsStringAsync();
                         if (!response.IsSuccessStatusCode)
                         {
+                            isHttpError = true;
                             error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                         }
                     }
@@ -69,6 +71,11 @@ namespace UnityEngine.Networking
                 m_Done = true;
             });
             return new UnityWebRequestAsyncOperation { m_Request = this };
+        }
+
+        // The response is released when it is read, so there is nothing left to free here.
+        public void Dispose()
+        {
         }
     }
 }
