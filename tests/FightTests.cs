@@ -1,4 +1,4 @@
-// Fight jobs 17-21 through the host, and the rules they rest on (damage, KI costs, reward, survival end).
+// Fight tests through the host, and the rules they rest on (damage, KI costs, reward, survival end).
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Tests of the menu jobs 1-7: start and music, mode and difficulty, fighter choice, the fighter shop, the IAP shop,
+// Tests of the menu: start and music, mode and difficulty, fighter choice, the fighter shop, the IAP shop,
 // the pack dialogs (billing answers unpaid; a test alone raises a success) and the casino.
 using System.Linq;
 using System.Reflection;
