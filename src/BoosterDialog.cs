@@ -82,7 +82,7 @@ public class BoosterDialog : BaseDialog
         param.defaultOption = "No";
         param.OnOptionButton = () =>
         {
-            if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 20 || !SingletonMono<AdsManager>.I.IsVideoAvaiable())
+            if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD || !SingletonMono<AdsManager>.I.IsVideoAvaiable())
             {
                 MessageDialogParams errorParam = new MessageDialogParams();
                 errorParam.msg = "Ads not available! Please come back later!";
@@ -100,19 +100,19 @@ public class BoosterDialog : BaseDialog
 
                     if (cacheValue == 0)
                     {
-                        SingletonMono<DataManager>.I.saveData.boostPower += 3;
+                        SingletonMono<DataManager>.I.saveData.boostPower += GameConfig.BOOST_BONUS_TIME;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("POWER", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
                     else if (cacheValue == 1)
                     {
-                        SingletonMono<DataManager>.I.saveData.boostHp += 3;
+                        SingletonMono<DataManager>.I.saveData.boostHp += GameConfig.BOOST_BONUS_TIME;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("HP", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
                     else
                     {
-                        SingletonMono<DataManager>.I.saveData.boostKi += 3;
+                        SingletonMono<DataManager>.I.saveData.boostKi += GameConfig.BOOST_BONUS_TIME;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("KI", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
@@ -136,15 +136,15 @@ public class BoosterDialog : BaseDialog
 
         if (cacheValue == 0)
         {
-            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         }
         else if (cacheValue == 1)
         {
-            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         }
         else
         {
-            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", 3);
+            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         }
 
         DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);

@@ -18,7 +18,7 @@ public class BuyStarterPackDialog : BaseDialog
         base.WalkIn();
 
         double secondsFromStarter = (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
-        if (secondsFromStarter >= 86400d)
+        if (secondsFromStarter >= GameConfig.STARTER_PACK_LIMIT_TIME)
         {
             DialogManager.Hide();
         }
@@ -40,7 +40,7 @@ public class BuyStarterPackDialog : BaseDialog
 
         while (true)
         {
-            seconds = 86400d - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+            seconds = GameConfig.STARTER_PACK_LIMIT_TIME - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
             LBL_LIMIT.text = "Limit times: " + TimeToString((int)seconds);
 
             // check time limit

@@ -156,7 +156,7 @@ public class CasinoView : View
         double remainTime;
         do
         {
-            remainTime = 900 - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
+            remainTime = GameConfig.CASINO_TIME_COOLDOWN - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
             FreeCooldownText.text = string.Format("Free on {0}", TimeToString((int)remainTime));
             yield return new WaitForSeconds(1f);
         }
@@ -184,7 +184,7 @@ public class CasinoView : View
             return;
         }
 
-        if (900 - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds <= 0) {
+        if (GameConfig.CASINO_TIME_COOLDOWN - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds <= 0) {
             MenuView.instance.loadInterAd50();
             Debug.Log("七龙珠   33333333333333333");
             mIsSpinning = true;

@@ -139,7 +139,7 @@ public class DailyTaskPanel : MonoBehaviour
 
     public void DoubleReward()
     {
-        if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 20)
+        if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
         {
             MessageDialogParams _message = new MessageDialogParams();
             _message.msg = "Ads not available! Please come back later!";
@@ -168,7 +168,7 @@ public class DailyTaskPanel : MonoBehaviour
 
     public void RefreshTask()
     {
-        if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= 20)
+        if (SingletonMono<DataManager>.I.saveData.rewardVideoView >= GameConfig.MAX_VIEW_ADS_REWARD)
         {
             MessageDialogParams _message = new MessageDialogParams();
             _message.msg = "Ads not available! Please come back later!";

@@ -260,7 +260,7 @@ public class GameSaveData
 
             for (int i = 0; i < fightList.Count; i++)
             {
-                if ((int)fightList[i].price_type == 0 && fightList[i].unlock_price == 0)
+                if (fightList[i].price_type == CurrencyType.ZENIE && fightList[i].unlock_price == 0)
                 {
                     unlockCharacter_.Add(ConfigDataManager.configFighter.records[i].name);
                 }

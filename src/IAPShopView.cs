@@ -40,7 +40,7 @@ public class IAPShopView : View
         {
             OBJ_STARTER_PACK.SetActive(false);
         }
-        else if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < 86400d)
+        else if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < GameConfig.STARTER_PACK_LIMIT_TIME)
         {
             OBJ_STARTER_PACK.SetActive(true);
         }

@@ -76,11 +76,11 @@ public class NpcControl : BaseCharacter
         ghostEffect = GetComponentInChildren<GhostEffect>();
         animator = GetComponent<SpineAnimator>();
         moveHandler = GetComponent<FighterMoveController2D>();
-        bodyTrans.Find("SPRITE").transform.localScale = new Vector3(15f, 15f, 1f);
+        bodyTrans.Find("SPRITE").transform.localScale = new Vector3(GameConfig.RESKIN_CONFIG_SPRITE_SCALE, GameConfig.RESKIN_CONFIG_SPRITE_SCALE, 1f);
         Vector3 tmp = bodyTrans.localScale;
         // Keeps only the sign of the x and y scale and sets their size to 1, e.g. (-2, 3, z)
         // becomes (-1, 1, z), so later facing code can flip by sign alone.
-        bodyTrans.localScale = new Vector3(tmp.x / Mathf.Abs(tmp.x) * 1f, tmp.y / Mathf.Abs(tmp.y) * 1f, tmp.z);
+        bodyTrans.localScale = new Vector3(tmp.x / Mathf.Abs(tmp.x) * GameConfig.RESKIN_CONFIG_BODY_SCALE, tmp.y / Mathf.Abs(tmp.y) * GameConfig.RESKIN_CONFIG_BODY_SCALE, tmp.z);
     }
 
     private void MakeFSM()
@@ -88,7 +88,7 @@ public class NpcControl : BaseCharacter
         idleState = new NPCIdleState(this);
         moveState = new NPCMoveState(this);
         atkComboState = new NPCAtkComboState[6];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i] = new NPCAtkComboState(this, i);
         }
@@ -112,7 +112,7 @@ public class NpcControl : BaseCharacter
     {
         idleState.LoadData();
         moveState.LoadData();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++)
         {
             atkComboState[i].LoadData();
         }

@@ -81,9 +81,9 @@ public class PlayerControl : BaseCharacter {
 
         // The body scale is reset to unit size with each axis keeping its sign, and z is left as
         // it was. For example, (-3, 2, 1) becomes (-1, 1, 1).
-        bodyTrans.Find("SPRITE").transform.localScale = new Vector3(15, 15, 1);
+        bodyTrans.Find("SPRITE").transform.localScale = new Vector3(GameConfig.RESKIN_CONFIG_SPRITE_SCALE, GameConfig.RESKIN_CONFIG_SPRITE_SCALE, 1);
         var scale = bodyTrans.localScale;
-        bodyTrans.localScale = new Vector3(scale.x / Mathf.Abs(scale.x) * 1, scale.y / Mathf.Abs(scale.y) * 1, scale.z);
+        bodyTrans.localScale = new Vector3(scale.x / Mathf.Abs(scale.x) * GameConfig.RESKIN_CONFIG_BODY_SCALE, scale.y / Mathf.Abs(scale.y) * GameConfig.RESKIN_CONFIG_BODY_SCALE, scale.z);
 
     }
 
@@ -92,7 +92,7 @@ public class PlayerControl : BaseCharacter {
         moveState = new PlayerMoveState(this);
         atkComboState = new PlayerAtkComboState[6];
 
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++) {
             atkComboState[i] = new PlayerAtkComboState(this, i);
         }
 
@@ -126,7 +126,7 @@ public class PlayerControl : BaseCharacter {
     private void LoadStateData() {
         idleState.LoadData();
         moveState.LoadData();
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GameConfig.MAX_ATK_COMBO; i++) {
             atkComboState[i].LoadData();
         }
         dashState.LoadData();

@@ -163,7 +163,7 @@ public class RewardView : View
     }
     public void OnReborn()
     {
-        if (SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 && AdsManager.I.IsVideoAvaiable())
+        if (SingletonMono<DataManager>.I.saveData.rewardVideoView < GameConfig.MAX_VIEW_ADS_REWARD && AdsManager.I.IsVideoAvaiable())
         {
             if (AdsManager.I.ShowVideo((AdsManager.AdsVideoEndError status) =>
             {

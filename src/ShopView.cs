@@ -140,7 +140,7 @@ public class ShopView : View
                     });
                     if (fighterDataList[i].unlock_price == -1 && fighterDataList[i].price_type == CurrencyType.ZENIE)
                     {
-                        bool isActive = (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < 86400d;
+                        bool isActive = (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds < GameConfig.STARTER_PACK_LIMIT_TIME;
                         item.gameObject.SetActive(isActive);
                     }
                 }
