@@ -75,8 +75,6 @@ public class BoosterDialog : BaseDialog
             return;
         }
 
-        int cacheValue = boostType;
-
         MessageWithOptionDialogParams param = new MessageWithOptionDialogParams();
         param.option = "Watch";
         param.defaultOption = "No";
@@ -98,13 +96,13 @@ public class BoosterDialog : BaseDialog
                 {
                     Singleton<GameDataManager>.I.WatchAds("BOOSTER");
 
-                    if (cacheValue == 0)
+                    if (boostType == 0)
                     {
                         SingletonMono<DataManager>.I.saveData.boostPower += GameConfig.BOOST_BONUS_TIME;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("POWER", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
-                    else if (cacheValue == 1)
+                    else if (boostType == 1)
                     {
                         SingletonMono<DataManager>.I.saveData.boostHp += GameConfig.BOOST_BONUS_TIME;
 
@@ -134,11 +132,11 @@ public class BoosterDialog : BaseDialog
             }
         };
 
-        if (cacheValue == 0)
+        if (boostType == 0)
         {
             param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         }
-        else if (cacheValue == 1)
+        else if (boostType == 1)
         {
             param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
         }

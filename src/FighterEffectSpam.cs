@@ -232,7 +232,7 @@ public class FighterEffectSpam : MonoBehaviour
     #region Active Super Aura Effect
     public void ActiveSuperAuraFX ()
     {
-        UnityEngine.GameObject _fx = Instantiate (superAuraFx.prefab.gameObject) as UnityEngine.GameObject;
+        UnityEngine.GameObject _fx = Instantiate (superAuraFx.prefab.gameObject);
         Vector3 _center = CalculatorSpawnPosition (superAuraFx.offset);
         _fx.transform.position = _tmpTrans.position;
         _fx.transform.rotation = _tmpTrans.rotation;

@@ -77,7 +77,7 @@ public class InGameManager : SingletonMono<InGameManager>
             string charPath = string.Format("CharacterInfo/{0}", CHARACTER_NAMES[i]);
             characterInfo[i] = Instantiate((CharacterInfo)(Resources.Load(charPath)));
 
-            if ((int)DataManager.I.saveData.gameDifficult == (int)GameDifficult.EASY)
+            if (DataManager.I.saveData.gameDifficult == GameDifficult.EASY)
             {
                 characterInfo[i].maxHP = (int)(characterInfo[i].maxHP * 1.2f);
             }

@@ -87,9 +87,7 @@ public class Kameha : BaseSkill {
 
         //calculator current distance
         currentDistance = startSprWidth + endSprWidth;
-        Vector3 newEndPos = endPoint.position;
-        newEndPos = startPoint.position + (startPoint.right * moveDirection * currentDistance);
-        endPoint.position = newEndPos;
+        endPoint.position = startPoint.position + (startPoint.right * moveDirection * currentDistance);
 
         var size = boxCollider2D.size;
         size.x = currentDistance;
@@ -125,9 +123,7 @@ public class Kameha : BaseSkill {
         // 0.02 s adds 2.
         currentDistance += (currentSpeed - oppSpeed) * Time.deltaTime;
 
-        Vector3 newEndPos = endPoint.position;
-        newEndPos = startPoint.position + (direction * (currentDistance - 1));
-        endPoint.position = newEndPos;
+        endPoint.position = startPoint.position + (direction * (currentDistance - 1));
 
         var size = boxCollider2D.size;
         size.x = currentDistance;
@@ -142,7 +138,7 @@ public class Kameha : BaseSkill {
         // The middle piece fills whatever the caps leave. For example, a distance of 100, caps
         // totalling 22 and a middle width of 13 give a scale of 6. The texture tiling matches, so
         // the texture repeats instead of stretching.
-        newMidPos.x = ((float) currentDistance - startSprWidth - endSprWidth) / midSprWidth;
+        newMidPos.x = (currentDistance - startSprWidth - endSprWidth) / midSprWidth;
         midPoint.localScale = newMidPos;
 
         textureScale.x = newMidPos.x;

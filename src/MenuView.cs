@@ -550,9 +550,7 @@ public class MenuView : View {
 
     public static int OnGetMediaFlag()
     {
-        int result;
-        result = new AndroidJavaClass("org.roid.sharp.ILBridge")
+        return new AndroidJavaClass("org.roid.sharp.ILBridge")
             .CallStatic<int>("getMediaFlag", new object[0]);
-        return result;
     }
 }

@@ -150,7 +150,7 @@ public class NPCCounterState : BasicState
     {
         Transform projectile = _parent.effectSpam.SpawnPrefab(stateData.projectile[_index].prefab);
         projectile.position = _parent.CalculatorSpawnPosition(stateData.projectile[_index].offset);
-        projectile.right = (Vector3)_parent.GetAtkDirection();
+        projectile.right = _parent.GetAtkDirection();
         projectile.GetComponent<BaseSkill>().StartSkill(_parent);
     }
 
@@ -158,6 +158,6 @@ public class NPCCounterState : BasicState
     {
         Transform _fx = _parent.effectSpam.SpawnPrefab(stateData.particleFx[_index].prefab);
         _fx.position = _parent.CalculatorSpawnPosition(stateData.particleFx[_index].offset);
-        _fx.right = (Vector3)_parent.GetAtkDirection();
+        _fx.right = _parent.GetAtkDirection();
     }
 }

@@ -64,8 +64,7 @@ public class NoelGiftManager : Singleton<NoelGiftManager>, ISaveData
         }
         else
         {
-            var now = DateTime.UtcNow;
-            noelGift = now.AddDays(1);
+            noelGift = DateTime.UtcNow.AddDays(1);
             mSaveData.ClaimedDay = DateTime.UtcNow.AddDays(1).ToString();
         }
 

@@ -400,7 +400,7 @@ public class NpcControl : BaseCharacter
             return;
         }
         // Boost mode scales damage by 1.3 and rounds it to a whole number, e.g. 10 becomes 13.
-        HP -= Mathf.RoundToInt((float)dame * (SingletonMono<GameManager>.I.BoostPower ? 1.3f : 1f));
+        HP -= Mathf.RoundToInt(dame * (SingletonMono<GameManager>.I.BoostPower ? 1.3f : 1f));
     }
     #endregion
     #region Override

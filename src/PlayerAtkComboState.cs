@@ -77,8 +77,7 @@ public class PlayerAtkComboState : BasicState
     {
         if (_runStateTime > stateData.endTime)
         {
-            var xOrY = (_parent.inputCtr.moveX != 0 || _parent.inputCtr.moveY != 0);
-            if (xOrY)
+            if (_parent.inputCtr.moveX != 0 || _parent.inputCtr.moveY != 0)
             {
                 _parent.ChangeState(_parent.moveState);
             }

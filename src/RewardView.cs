@@ -135,8 +135,7 @@ public class RewardView : View
     public void OnClaim()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);
-        var total = reward + bonus;
-        SingletonMono<DataManager>.I.AddZeni(total);
+        SingletonMono<DataManager>.I.AddZeni(reward + bonus);
         SingletonMono<GameManager>.I.ClearToMenu();
         SingletonMono<InGameManager>.I.ChangeScene();
     }
@@ -229,7 +228,7 @@ public class RewardView : View
 
     public void OnDoubleReward()
     {
-        bool succ = AdsManager.I.ShowVideo(
+        AdsManager.I.ShowVideo(
             (AdsManager.AdsVideoEndError error) => {
                 int doubleNumber = 1;
                 if (error == AdsManager.AdsVideoEndError.None)

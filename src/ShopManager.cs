@@ -440,8 +440,7 @@ public class ShopManager : SingletonMono<ShopManager> {
                         break;
                 }
 
-                var bought = iapPurchased;
-                bought[AGamePack[i]]++;
+                iapPurchased[AGamePack[i]]++;
                 SingletonMono<DataManager>.I.SaveGameData();
                 break;
             }
