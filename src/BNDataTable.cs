@@ -46,30 +46,30 @@ public class BNDataTable<TRecord> : ScriptableObject where TRecord : class
         if (primaryKeyInfo == null)
             primaryKeyInfo = typeof(TRecord).GetField(primaryKeyName);
 
-        int num2 = index;
-        int num = (index + length) - 1;
-        int num3 = 0;
+        int low = index;
+        int high = (index + length) - 1;
+        int compareResult = 0;
         try
         {
-            while (num2 <= num)
+            while (low <= high)
             {
                 // The midpoint is taken as low plus half the span, so low + high is never summed
                 // and cannot overflow.
-                int num4 = num2 + ((num - num2) / 2);
-                num3 = ((IComparable)primaryKeyInfo.GetValue(records[num4])).CompareTo(value);
-                if (num3 == 0)
+                int mid = low + ((high - low) / 2);
+                compareResult = ((IComparable)primaryKeyInfo.GetValue(records[mid])).CompareTo(value);
+                if (compareResult == 0)
                 {
-                    return num4;
+                    return mid;
                 }
                 // A positive comparison means the middle key is larger, so the search continues in
                 // the lower half.
-                if (num3 > 0)
+                if (compareResult > 0)
                 {
-                    num = num4 - 1;
+                    high = mid - 1;
                 }
                 else
                 {
-                    num2 = num4 + 1;
+                    low = mid + 1;
                 }
             }
         }
@@ -78,7 +78,7 @@ public class BNDataTable<TRecord> : ScriptableObject where TRecord : class
             throw new InvalidOperationException("Comparing threw an exception.", exception);
         }
         // If the key belongs at position 2, this returns ~2 = -3, so every miss is negative.
-        return ~num2;
+        return ~low;
     }
 
     /// <summary>

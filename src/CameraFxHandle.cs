@@ -101,24 +101,24 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
 			}
 		}
 
-		float deft = (newPos.y - current__vertical_size / 2) - (mapInfo.ground - 60);
-		if ( deft < 0 ) {
-			newPos.y = newPos.y - deft;
+		float overflow = (newPos.y - current__vertical_size / 2) - (mapInfo.ground - 60);
+		if ( overflow < 0 ) {
+			newPos.y = newPos.y - overflow;
 		}
 
-		deft = (newPos.y + current__vertical_size / 2) - (mapInfo.sky + 20);
-		if (deft > 0) {
-			newPos.y = newPos.y - deft;
+		overflow = (newPos.y + current__vertical_size / 2) - (mapInfo.sky + 20);
+		if (overflow > 0) {
+			newPos.y = newPos.y - overflow;
 		}
 
-		deft = (newPos.x - current__horizontal_size / 2) - (mapInfo.left - 20);
-		if ( deft < 0 ) {
-			newPos.x = newPos.x - deft;
+		overflow = (newPos.x - current__horizontal_size / 2) - (mapInfo.left - 20);
+		if ( overflow < 0 ) {
+			newPos.x = newPos.x - overflow;
 		}
 
-		deft = (newPos.x + current__horizontal_size / 2) - (mapInfo.right + 20);
-		if (deft > 0) {
-			newPos.x = newPos.x - deft;
+		overflow = (newPos.x + current__horizontal_size / 2) - (mapInfo.right + 20);
+		if (overflow > 0) {
+			newPos.x = newPos.x - overflow;
 		}
 
 		newPos.z = -30;

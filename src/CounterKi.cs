@@ -25,8 +25,8 @@ public class CounterKi : BaseSkill
 	{
 		if(isCollider)
 		{
-			Transform go = owner.effectSpam.SpawnPrefab(hitData.hitFx);
-			go.position = _mTrans.position;
+			Transform hitFx = owner.effectSpam.SpawnPrefab(hitData.hitFx);
+			hitFx.position = _mTrans.position;
 		}
 	}
 	public override void GetDestroy ()

@@ -9,7 +9,7 @@ public class Hub : MonoBehaviour
     public Text TXT_KI;
 
     const float DelayTime = 0.8f;
-    float mLastTime;
+    float mDelayLeft;
 
     public void SetAvatar(string image)
     {
@@ -22,10 +22,10 @@ public class Hub : MonoBehaviour
 
     public void SetHp(float hp_)
     {
-        if (IMG_HP.fillAmount > IMG_DELAYHP.fillAmount || mLastTime < 0f)
+        if (IMG_HP.fillAmount > IMG_DELAYHP.fillAmount || mDelayLeft < 0f)
             IMG_DELAYHP.fillAmount = IMG_HP.fillAmount;
 
-        mLastTime = DelayTime;
+        mDelayLeft = DelayTime;
         IMG_HP.fillAmount = hp_;
     }
 
@@ -41,8 +41,8 @@ public class Hub : MonoBehaviour
 
     private void Update()
     {
-        mLastTime -= Time.deltaTime;
-        if (mLastTime < 0f)
+        mDelayLeft -= Time.deltaTime;
+        if (mDelayLeft < 0f)
             IMG_DELAYHP.fillAmount = Mathf.Max(IMG_HP.fillAmount, IMG_DELAYHP.fillAmount - .001f);
     }
 }

@@ -133,9 +133,9 @@ public class InGameManager : SingletonMono<InGameManager>
 
     IEnumerator SpawmNewNpc()
     {
-        BaseCharacter currentNpc = npcP2;
+        BaseCharacter previousNpc = npcP2;
         CreateNPC();
-        npcP2.transform.position = new Vector3(currentNpc.transform.position.x, currentNpc.transform.position.y + 30, currentNpc.transform.position.z);
+        npcP2.transform.position = new Vector3(previousNpc.transform.position.x, previousNpc.transform.position.y + 30, previousNpc.transform.position.z);
         playerP1._oppenent = npcP2;
         npcP2._oppenent = playerP1;
 
@@ -152,7 +152,7 @@ public class InGameManager : SingletonMono<InGameManager>
 
         yield return new WaitForSeconds(3);
 
-        Destroy(currentNpc.gameObject);
+        Destroy(previousNpc.gameObject);
     }
 
     IEnumerator StartFight()

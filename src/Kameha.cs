@@ -61,7 +61,7 @@ public class Kameha : BaseSkill {
         currentSpeed = moveSpeed;
         oppSpeed = 0;
         lastHitTime = 0;
-        hitTime = 0;
+        hitCount = 0;
         isEndSkill = false;
         canHitOp = false;
         isCheckHitKiBeam = false;
@@ -100,9 +100,9 @@ public class Kameha : BaseSkill {
         size.x = size.x / 2;
         boxCollider2D.offset = size;
 
-        Vector3 newMidPos = midPoint.localScale;
-        newMidPos.x = 1f;
-        midPoint.localScale = newMidPos;
+        Vector3 newMidScale = midPoint.localScale;
+        newMidScale.x = 1f;
+        midPoint.localScale = newMidScale;
     }
 
     private void OnSpawned (PathologicalGames.SpawnPool pool) {
@@ -134,14 +134,14 @@ public class Kameha : BaseSkill {
         size.x = size.x / 2;
         boxCollider2D.offset = size;
 
-        Vector3 newMidPos = midPoint.localScale;
+        Vector3 newMidScale = midPoint.localScale;
         // The middle piece fills whatever the caps leave. For example, a distance of 100, caps
         // totalling 22 and a middle width of 13 give a scale of 6. The texture tiling matches, so
         // the texture repeats instead of stretching.
-        newMidPos.x = (currentDistance - startSprWidth - endSprWidth) / midSprWidth;
-        midPoint.localScale = newMidPos;
+        newMidScale.x = (currentDistance - startSprWidth - endSprWidth) / midSprWidth;
+        midPoint.localScale = newMidScale;
 
-        textureScale.x = newMidPos.x;
+        textureScale.x = newMidScale.x;
         renderer.material.mainTextureScale = textureScale;
         offset.x = Time.time * -5;
         renderer.material.mainTextureOffset = offset;
@@ -159,7 +159,7 @@ public class Kameha : BaseSkill {
     private bool canHitOp = false;
     const int cast = 1000;
     float lastHitTime = 0f;
-    int hitTime = 0;
+    int hitCount = 0;
 
     private void CheckHit () {
         var centerPos = (startPoint.position + endPoint.position) / 2f;
@@ -211,20 +211,20 @@ public class Kameha : BaseSkill {
                         // Light hits need more than 0.15 s between them. After the fifth, the next
                         // overlap lands the finisher once, with no time gate, and sets isEndSkill,
                         // so Update stops.
-                        if (hitTime < 5) {
+                        if (hitCount < 5) {
                             if (Time.time - lastHitTime > .15f) {
-                                hitTime++;
+                                hitCount++;
                                 lastHitTime = Time.time;
                                 hit.parent.OnGetHit (hitNormal, cols[i].point);
-                                var tmp = owner.effectSpam.SpawnPrefab (hitNormal.hitFx);
-                                tmp.position = cols[i].point;
+                                var hitFx = owner.effectSpam.SpawnPrefab (hitNormal.hitFx);
+                                hitFx.position = cols[i].point;
                             }
                         }
                         else {
                             isEndSkill = true;
                             hit.parent.OnGetHit (hitData, cols[i].point);
-                            var tmp = owner.effectSpam.SpawnPrefab (hitData.hitFx);
-                            tmp.position = cols[i].point;
+                            var hitFx = owner.effectSpam.SpawnPrefab (hitData.hitFx);
+                            hitFx.position = cols[i].point;
                             var param = new SuperSkillReloadParam (true, false, false);
                             owner.currentState.ReloadState (param);
                             break;

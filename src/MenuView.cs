@@ -251,8 +251,8 @@ public class MenuView : View {
 
     private void CheckCasino() {
         const int TIME_BETWEEN_TWO_FREE = 15 * 60;
-        float timeLeft = (float)(DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
-        if (timeLeft >= TIME_BETWEEN_TWO_FREE) {
+        float timePassed = (float)(DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
+        if (timePassed >= TIME_BETWEEN_TWO_FREE) {
             OBJ_CASINO_NOTE.SetActive(true);
             LBL_CASINO_TIME.text = "FREE SPIN";
         } else {
@@ -282,8 +282,8 @@ public class MenuView : View {
             BTN_STARTER_PACK.gameObject.SetActive(false);
         } else {
             const int TIME_TO_UNLOCK_STARTER_PACK = 24 * 60 * 60;
-            float timeLeft = (float)(DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
-            if (timeLeft >= TIME_TO_UNLOCK_STARTER_PACK) {
+            float timePassed = (float)(DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds;
+            if (timePassed >= TIME_TO_UNLOCK_STARTER_PACK) {
                 BTN_STARTER_PACK.gameObject.SetActive(false);
             }
         }

@@ -72,8 +72,8 @@ public class NPCAtkComboState : BasicState
     {
         if (!_isHitOP && !_isHitBlock && _runStateTime < stateData.moveTime)
         {
-            Vector2 velocity = _atkDirection * _atkSpeed * Time.deltaTime;
-            _parent.moveHandler.moveATK(velocity);
+            Vector2 posMove = _atkDirection * _atkSpeed * Time.deltaTime;
+            _parent.moveHandler.moveATK(posMove);
             if (_atkSpeed > 0)
             {
                 _atkSpeed = Mathf.Max(_atkSpeed - stateData.friction * Time.deltaTime, 0f);

@@ -89,8 +89,8 @@ public class NPCCounterState : BasicState
         {
             if (_runStateTime < stateData.moveTime)
             {
-                Vector2 velocity = _counterDirection * _counterSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(velocity);
+                Vector2 posMove = _counterDirection * _counterSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(posMove);
 
                 _counterSpeed *= stateData.friction;
             }

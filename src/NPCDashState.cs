@@ -38,14 +38,14 @@ public class NPCDashState : BasicState
             if (_runStateTime > stateData.waitTime)
             {
                 Vector3 oppPosition = _parent._oppenent._trans.position;
-                Vector2 pos = _parent.moveHandler.CalDashPosition(oppPosition);
-                oppPosition.x += pos.x;
-                oppPosition.y += pos.y;
+                Vector2 dashPos = _parent.moveHandler.CalDashPosition(oppPosition);
+                oppPosition.x += dashPos.x;
+                oppPosition.y += dashPos.y;
                 _parent._trans.position = oppPosition;
                 _parent.UpdateFacingEnemy();
-                if (Mathf.Abs(pos.x) > Mathf.Abs(pos.y))
+                if (Mathf.Abs(dashPos.x) > Mathf.Abs(dashPos.y))
                 {
-                    if (pos.x > 0)
+                    if (dashPos.x > 0)
                     {
                         _parent.animator.Play("Atk_Combo_5");
                     }
@@ -56,7 +56,7 @@ public class NPCDashState : BasicState
                 }
                 else
                 {
-                    if (pos.y > 0)
+                    if (dashPos.y > 0)
                     {
                         _parent.animator.Play("Atk_Combo_4");
                     }

@@ -23,7 +23,7 @@ public class NPCUltimateMoveState : BasicState
     
     private bool hitUltimateMove;
 
-    private float _pushUltimateMoveSpd;
+    private float _pushDelay;
     
     private BaseSkill superSkill;
 
@@ -131,14 +131,14 @@ public class NPCUltimateMoveState : BasicState
         }
         if (hitUltimateMove)
         {
-            if (_pushUltimateMoveSpd < 0)
+            if (_pushDelay < 0)
             {
-                _pushUltimateMoveSpd = Random.Range(0.0f, 0.4f);
+                _pushDelay = Random.Range(0.0f, 0.4f);
                 superSkill.OwnerPushSpeed(stateData.pushSpeed);
             }
             else
             {
-                _pushUltimateMoveSpd -= Time.deltaTime;
+                _pushDelay -= Time.deltaTime;
             }
         }
 

@@ -56,18 +56,18 @@ public class NoelGiftManager : Singleton<NoelGiftManager>, ISaveData
 
     public double GetRemainTime()
     {
-        DateTime noelGift;
+        DateTime claimTime;
 
-        if (DateTime.TryParse(mSaveData.ClaimedDay, out noelGift))
+        if (DateTime.TryParse(mSaveData.ClaimedDay, out claimTime))
         {
 
         }
         else
         {
-            noelGift = DateTime.UtcNow.AddDays(1);
+            claimTime = DateTime.UtcNow.AddDays(1);
             mSaveData.ClaimedDay = DateTime.UtcNow.AddDays(1).ToString();
         }
 
-        return (noelGift - DateTime.UtcNow).TotalSeconds;
+        return (claimTime - DateTime.UtcNow).TotalSeconds;
     }
 }

@@ -77,10 +77,10 @@ public class NpcControl : BaseCharacter
         animator = GetComponent<SpineAnimator>();
         moveHandler = GetComponent<FighterMoveController2D>();
         bodyTrans.Find("SPRITE").transform.localScale = new Vector3(GameConfig.RESKIN_CONFIG_SPRITE_SCALE, GameConfig.RESKIN_CONFIG_SPRITE_SCALE, 1f);
-        Vector3 tmp = bodyTrans.localScale;
+        Vector3 scale = bodyTrans.localScale;
         // Keeps only the sign of the x and y scale and sets their size to 1, e.g. (-2, 3, z)
         // becomes (-1, 1, z), so later facing code can flip by sign alone.
-        bodyTrans.localScale = new Vector3(tmp.x / Mathf.Abs(tmp.x) * GameConfig.RESKIN_CONFIG_BODY_SCALE, tmp.y / Mathf.Abs(tmp.y) * GameConfig.RESKIN_CONFIG_BODY_SCALE, tmp.z);
+        bodyTrans.localScale = new Vector3(scale.x / Mathf.Abs(scale.x) * GameConfig.RESKIN_CONFIG_BODY_SCALE, scale.y / Mathf.Abs(scale.y) * GameConfig.RESKIN_CONFIG_BODY_SCALE, scale.z);
     }
 
     private void MakeFSM()

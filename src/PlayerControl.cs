@@ -342,9 +342,9 @@ public class PlayerControl : BaseCharacter {
         }
         else {
             if (hit.hitFx != null) {
-                var tmp = effectSpam.SpawnPrefab(hit.hitFx);
+                var fx = effectSpam.SpawnPrefab(hit.hitFx);
                 // The hit effect is placed 10 units past the contact point, toward the opponent.
-                tmp.position = position + GetOpDirection() * 10f;
+                fx.position = position + GetOpDirection() * 10f;
             }
 
             {
@@ -429,8 +429,8 @@ public class PlayerControl : BaseCharacter {
             _oppenent.OnGetHit(hitCounter, Vector3.zero);
             currentState.ReloadState(null);
             if (hitCounter.hitFx != null) {
-                var tmp = effectSpam.SpawnPrefab(hitCounter.hitFx);
-                tmp.position = position + GetOpDirection();
+                var counterFx = effectSpam.SpawnPrefab(hitCounter.hitFx);
+                counterFx.position = position + GetOpDirection();
             }
         }
         else if (currentState.ID == StateID.HitNormalStateID) {

@@ -134,15 +134,15 @@ public class PlayerCounterState : BasicState
 
     private void SpawnProjectile(int _index)
     {
-        Transform effSpam = _parent.effectSpam.SpawnPrefab(stateData.projectile[_index].prefab);
-        effSpam.position = _parent.CalculatorSpawnPosition(stateData.projectile[_index].offset);
-        effSpam.right = _parent.GetAtkDirection();
-        effSpam.GetComponent<BaseSkill>().StartSkill(_parent);
+        Transform projectile = _parent.effectSpam.SpawnPrefab(stateData.projectile[_index].prefab);
+        projectile.position = _parent.CalculatorSpawnPosition(stateData.projectile[_index].offset);
+        projectile.right = _parent.GetAtkDirection();
+        projectile.GetComponent<BaseSkill>().StartSkill(_parent);
     }
     private void SpawnFX(int _index)
     {
-        Transform effSpam = _parent.effectSpam.SpawnPrefab(stateData.particleFx[_index].prefab);
-        effSpam.position = _parent.CalculatorSpawnPosition(stateData.particleFx[_index].offset);
-        effSpam.right = _parent.GetAtkDirection();
+        Transform fx = _parent.effectSpam.SpawnPrefab(stateData.particleFx[_index].prefab);
+        fx.position = _parent.CalculatorSpawnPosition(stateData.particleFx[_index].offset);
+        fx.right = _parent.GetAtkDirection();
     }
 }

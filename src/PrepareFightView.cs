@@ -16,8 +16,8 @@ public class PrepareFightView : View
         p1Image.Skeleton.SetSkin(playerFighter.skin_name);
         p1Image.Skeleton.SetSlotsToSetupPose();
 
-        var donor = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
-        p2Image.Skeleton.SetSkin(donor.skin_name);
+        var npcFighter = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
+        p2Image.Skeleton.SetSkin(npcFighter.skin_name);
         p2Image.Skeleton.SetSlotsToSetupPose();
     }
 

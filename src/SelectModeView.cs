@@ -46,8 +46,8 @@ public class SelectModeView : View
     {
         int modeInt = (int)currentGameMode;
         int diffInt = (int)currentDifficult;
-        int total = diffInt * 4 + modeInt;
-        ConfigGameModeRecord record = ConfigDataManager.configGameMode.GetRecord(total);
+        int recordId = diffInt * 4 + modeInt;
+        ConfigGameModeRecord record = ConfigDataManager.configGameMode.GetRecord(recordId);
         LBL_MODE_NAME.text = string.Format("{0} MODE", record.name);
         LBL_RULE.text = record.rule;
         LBL_DIFFICULT.text = string.Format("DIFFICULTY: {0}", currentDifficult.ToString());

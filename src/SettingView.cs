@@ -135,10 +135,10 @@ public class SettingView : View
     }
     void OnShowText(Transform parent)
     {
-        Text[] ss = parent.transform.GetComponentsInChildren<Text>();
-        for (int i = 0; i < ss.Length; i++)
+        Text[] texts = parent.transform.GetComponentsInChildren<Text>();
+        for (int i = 0; i < texts.Length; i++)
         {
-            Debug.Log("字体父对象的名字是：" + ss[i].transform.parent.name + "字体的名字是：" + ss[i].transform.name + "字体是" + ss[i].text);
+            Debug.Log("字体父对象的名字是：" + texts[i].transform.parent.name + "字体的名字是：" + texts[i].transform.name + "字体是" + texts[i].text);
         }
     }
     void onHideAll()

@@ -18,8 +18,8 @@ public class UI2DManager : SingletonMono<UI2DManager>
     public void ShowUI(UI2D ui)
     { 
         int count = UIList.Length;
-        int t = (int)ui;
+        int uiIndex = (int)ui;
         for (int i = 0; i < count; i++)
-            UIList[i].SetActive(i == t);
+            UIList[i].SetActive(i == uiIndex);
     }
 }

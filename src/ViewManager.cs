@@ -48,8 +48,8 @@ public class ViewManager : SingletonMono<ViewManager>
     public static List<ViewIndex> stackView = new List<ViewIndex>();
     public static void SwitchPrevious(ViewParams viewParams = null, Action switchAction = null)
     {
-        int count = stackView.Count - 1;
-        ViewIndex viewId = stackView[count];
+        int lastIndex = stackView.Count - 1;
+        ViewIndex viewId = stackView[lastIndex];
 
         SwitchView(viewId, viewParams, switchAction);
     }
