@@ -98,19 +98,19 @@ public class BoosterDialog : BaseDialog
 
                     if (boostType == 0)
                     {
-                        SingletonMono<DataManager>.I.saveData.boostPower += GameConfig.BOOST_BONUS_TIME;
+                        SingletonMono<DataManager>.I.saveData.boostPower += 3;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("POWER", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
                     else if (boostType == 1)
                     {
-                        SingletonMono<DataManager>.I.saveData.boostHp += GameConfig.BOOST_BONUS_TIME;
+                        SingletonMono<DataManager>.I.saveData.boostHp += 3;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("HP", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
                     else
                     {
-                        SingletonMono<DataManager>.I.saveData.boostKi += GameConfig.BOOST_BONUS_TIME;
+                        SingletonMono<DataManager>.I.saveData.boostKi += 3;
 
                         Singleton<GameDataManager>.I.TrackingUseBooster("KI", SingletonMono<GameManager>.I.gameMode.ToString());
                     }
@@ -134,15 +134,15 @@ public class BoosterDialog : BaseDialog
 
         if (boostType == 0)
         {
-            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
+            param.msg = string.Format("Watch ads to boost 30% DMG for {0} matchs!!", 3);
         }
         else if (boostType == 1)
         {
-            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
+            param.msg = string.Format("Watch ads to boost 50% HP for {0} matchs!!", 3);
         }
         else
         {
-            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", GameConfig.BOOST_BONUS_TIME);
+            param.msg = string.Format("Watch ads to have FULL KI for {0} matchs!!", 3);
         }
 
         DialogManager.Show(DialogIndex.MessageWithOptionDialog, param);
